@@ -38,13 +38,13 @@ namespace Quavelia.PostPoners.Proto
 
         private List<Text> conversation = new List<Text>();
 
-        public void AddConversation(bool player, string text, Mood mood)
+        public void AddConversation(bool isPlayer, string text, Mood mood = Mood.Happy)
         {
             Text addedText = new Text()
             {
                 mood = mood,
                 text = text,
-                player = player
+                player = isPlayer
             };
             conversation.Add(addedText);
             // Raised after the line is stored, so handlers already see it in the conversation.

@@ -1,14 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Quavelia.PostPoners.Constants;
 using Quavelia.PostPoners.Interactables;
 using Quavelia.PostPoners.Logging;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using Quavelia.PostPoners.Radio;
-using Language = Quavelia.PostPoners.Localization.Language;
 using TMPro;
 
 namespace Quavelia.PostPoners.Proto

@@ -38,8 +38,7 @@ namespace Quavelia.PostPoners.Proto
             var minutes = state.time % state.hourLength;
             minuteArm.rotation = Quaternion.Euler(0, 0, (minutes / 60) * -360);
             hourArm.rotation = hourArmPreview.rotation = Quaternion.Euler(0, 0, (currentHour / 12) * -360);
-            // Minutes are not zero-padded, so five past nine shows as 9:5.
-            digi.text = string.Format("{0}:{1}", Mathf.FloorToInt(currentHour), Mathf.FloorToInt(minutes));
+            digi.text = string.Format("{0}:{1:00}", Mathf.FloorToInt(currentHour), Mathf.FloorToInt(minutes));
         }
     }
 }

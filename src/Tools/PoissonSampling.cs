@@ -132,8 +132,9 @@ namespace Quavelia.PostPoners.Tools
                         if (!(pos.x == 0 && pos.y == 0))
                         {
                             // Vector2 values widen to Vector3 with z = 0, so this is the plain 2D
-                            // distance. Only the 3x3 cells around the candidate are checked.
-                            if (Vector3.Distance(pos, sample) <= minDistance)
+                            // distance. Only the 3x3 cells around the candidate are checked, so a
+                            // cell holds one point: a second one would replace the first in the grid.
+                            if ((x == xStart && y == yStart) || Vector3.Distance(pos, sample) <= minDistance)
                                 return false;
                         }
                     }

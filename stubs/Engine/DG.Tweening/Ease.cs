@@ -1,0 +1,12 @@
+// Stand-in for the DOTween tweening library: the easing functions a tween can use.
+namespace DG.Tweening
+{
+    public enum Ease
+    {
+        Linear,
+        OutQuad,
+        OutCubic,
+        OutCirc,
+        OutBounce
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Quavelia.PostPoners.Proto;
+using Quavelia.PostPoners.Scenes;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Quavelia.PostPoners.Tests
+{
+    /// <summary>
+    /// Drives the game as the Player does: input, then one frame; what it prints is kept in Output.
+    /// </summary>
+    static class Play
+    {
+        public static readonly List<string> Output = new List<string>();
+
+        /// <summary>
+        /// What the engine wrote to stderr: exceptions thrown in messages, coroutines and tweens.
+        /// </summary>
+        public static readonly StringWriter Errors = new StringWriter();
+
+        public static GameState State => GameAssets.State;
+
+        /// <summary>
+        /// Starts at the menu, with a save of the given day when day is above 0.
+        /// </summary>
+        public static void Menu(int day = 0, int unhelped = 0)
+        {
+            Runtime.Reset();
+            Output.Clear();
+            Errors.GetStringBuilder().Clear();
+            Console.SetError(Errors);
+            Runtime.Output = Output.Add;
+            State.ClearSave();
+            if (day > 0)
+            {
+                PlayerPrefs.SetInt("PostPoners.daysCompleted", day);
+                PlayerPrefs.SetInt("PostPoners.unhelpedPonyCount", unhelped);
+            }
+            BuildList.Register();
+            Runtime.Start();
+        }
+
+        /// <summary>
+        /// The Main Game scene on the given day, tutorial closed.
+        /// </summary>
+        public static void Day(int day, int unhelped = 0)
+        {
+            Menu(day, unhelped);
+            Click("Continue");
+            Click("Close Tutorial");
+        }
+
+        public static bool Click(string name)
+        {
+            bool clicked = false;
+            Runtime.Frame(() => clicked = Runtime.Find(name)?.GetComponent<Button>()?.Press() == true);
+            return clicked;
+        }
+
+        public static void Mouse(float x, float y)
+        {
+            Input.mousePosition = new Vector3(x, y, 0);
+            Runtime.Frame();
+        }
+
+        public static void Down(int button = 0)
+        {
+            Input.PressMouseButton(button);
+            Runtime.Frame();
+        }
+
+        public static void Up(int button = 0)
+        {
+            Input.ReleaseMouseButton(button);
+            Runtime.Frame();
+        }
+
+        /// <summary>
+        /// Press at one point, drag to another and let go.
+        /// </summary>
+        public static void Drag(Vector2 from, Vector2 to)
+        {
+            Mouse(from.x, from.y);
+            Down();
+            Mouse(to.x, to.y);
+            Up();
+        }
+
+        public static void Key(KeyCode key)
+        {
+            Input.PressKey(key);
+            Runtime.Frame();
+        }
+
+        public static void Wait(float seconds) => Runtime.RunFor(seconds);
+
+        public static GameObject Find(string name) => Runtime.Find(name);
+
+        public static string Text(string name) => Find(name).GetComponent<TMP_Text>().text;
+    }
+}
