@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Quavelia.PostPoners.Proto;
 using Quavelia.PostPoners.Scenes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 
 namespace Quavelia.PostPoners.Tests
 {
@@ -51,7 +53,43 @@ namespace Quavelia.PostPoners.Tests
             Menu(day, unhelped);
             Click("Continue");
             Click("Close Tutorial");
+            // The register's flippers show their first digits.
+            Wait(0.5f);
         }
+
+        /// <summary>
+        /// The given day with the first customer at the desk, the greeting over and the mail out.
+        /// </summary>
+        public static MailPiece Customer(int day, MailData mail = null)
+        {
+            Day(day);
+            if (mail != null)
+                State.ponies[0].Mail = mail;
+            Bell();
+            Wait(7);
+            return Mail();
+        }
+
+        public static MailPiece Mail() => (Find("Letter(Clone)") ?? Find("Package(Clone)"))?.GetComponent<MailPiece>();
+
+        public static void Bell() => Press(5, -2);
+
+        /// <summary>
+        /// Point at a collider button, press and release it.
+        /// </summary>
+        public static void Press(float x, float y)
+        {
+            Mouse(x, y);
+            Down();
+            Up();
+        }
+
+        /// <summary>
+        /// The chat's lines, oldest first.
+        /// </summary>
+        public static List<string> Chat() => Find("Chat Lines").GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToList();
+
+        public static List<string> Logs() => Find("Log Lines").GetComponentsInChildren<TMP_Text>().Select(t => t.text).ToList();
 
         public static bool Click(string name)
         {
@@ -89,6 +127,12 @@ namespace Quavelia.PostPoners.Tests
             Up();
         }
 
+        public static void Scroll(float notches)
+        {
+            Input.mouseScrollDelta = new Vector2(0, notches);
+            Runtime.Frame();
+        }
+
         public static void Key(KeyCode key)
         {
             Input.PressKey(key);
@@ -100,5 +144,16 @@ namespace Quavelia.PostPoners.Tests
         public static GameObject Find(string name) => Runtime.Find(name);
 
         public static string Text(string name) => Find(name).GetComponent<TMP_Text>().text;
+    }
+}
+
+namespace Quavelia.PostPoners.Tests
+{
+    /// <summary>
+    /// A test through the scenes fails too when the engine wrote an exception to stderr.
+    /// </summary>
+    public abstract class SceneTest : IDisposable
+    {
+        public void Dispose() => Assert.Equal("", Play.Errors.ToString());
     }
 }

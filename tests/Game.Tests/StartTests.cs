@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Quavelia.PostPoners.Tests
 {
-    public class StartTests
+    public class StartTests : SceneTest
     {
         [Fact]
         public void NewGameClearsTheSaveAndStartsDayOne()

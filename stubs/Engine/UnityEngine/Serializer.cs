@@ -143,6 +143,7 @@ namespace UnityEngine
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.gameObject = clone;
                 clone.components.Add(copy);
+                Runtime.ComponentAdded(copy);
                 map[c] = copy;
             }
             foreach (var child in source.transform.children)
