@@ -91,8 +91,9 @@ namespace Quavelia.PostPoners.Scenes
             bell.bellDingSound = Clip("Bell Ding");
             bell.bellHammer = SpriteObject("Bell Hammer", bellObject.transform, "Bell Hammer", 0, 0.5f, 0, 6).transform;
 
-            manager.letterPrefab = MailPrefab("Letter", prefabs, 2, 1.2f);
-            manager.packagePrefab = MailPrefab("Package", prefabs, 1.6f, 1.6f);
+            // A letter needs at most 3 stamps, a package up to 3 times 3 for its weight class.
+            manager.letterPrefab = MailPrefab("Letter", prefabs, 2, 1.2f, 3);
+            manager.packagePrefab = MailPrefab("Package", prefabs, 1.6f, 1.6f, 9);
         }
 
         static GameObject QueuePonyPrefab(Transform prefabs)
@@ -159,9 +160,9 @@ namespace Quavelia.PostPoners.Scenes
         /// <summary>
         /// A mail prefab at the desk spawn spot: collider, drag and audio on the root, the sprite on
         /// a child of the root (the scale's preview copies the root's scale), the destination stamp
-        /// parent and three postage-stamp slots.
+        /// parent and the postage-stamp slots, in rows of three.
         /// </summary>
-        static MailPiece MailPrefab(string kind, Transform prefabs, float width, float height)
+        static MailPiece MailPrefab(string kind, Transform prefabs, float width, float height, int slots)
         {
             GameObject root = Child(kind, prefabs, 0, -2, -1);
             var mail = root.AddComponent<MailPiece>();
@@ -172,11 +173,12 @@ namespace Quavelia.PostPoners.Scenes
             mail.mailLetGoSound = Clip("Mail Let Go");
             mail.spriteRenderer = SpriteObject(kind + " Sprite", root.transform, kind, order: 6);
             mail.stampParent = Child(kind + " Postmark", root.transform, -width / 4, 0, -0.1f).transform;
-            mail.postageStampParents = new Transform[3];
-            for (int i = 0; i < 3; i++)
+            mail.postageStampParents = new Transform[slots];
+            for (int i = 0; i < slots; i++)
             {
-                float x = width / 2 - 0.3f - 0.45f * i;
-                mail.postageStampParents[i] = Child($"{kind} Stamp Slot {i + 1}", root.transform, x, height / 2 - 0.3f, -0.1f).transform;
+                float x = width / 2 - 0.3f - 0.45f * (i % 3);
+                float y = height / 2 - 0.3f - 0.45f * (i / 3);
+                mail.postageStampParents[i] = Child($"{kind} Stamp Slot {i + 1}", root.transform, x, y, -0.1f).transform;
             }
             return mail;
         }

@@ -133,6 +133,20 @@ namespace Quavelia.PostPoners.Tests
             Runtime.Frame();
         }
 
+        public static void Slide(string name, float value) => Runtime.Frame(() => Find(name).GetComponent<Slider>().value = value);
+
+        /// <summary>
+        /// Sends the mail at the desk with the right destination and stamps on it (a success until
+        /// payment comes on day 4).
+        /// </summary>
+        public static void SendRight()
+        {
+            MailPiece mail = Mail();
+            mail.currentMailStatus.Dest = mail.correctMailStatus.Dest;
+            mail.currentMailStatus.StampAmount = mail.correctMailStatus.StampsRequired;
+            Drag(new Vector2(0, -2), new Vector2(7.5f, -3));
+        }
+
         public static void Key(KeyCode key)
         {
             Input.PressKey(key);
