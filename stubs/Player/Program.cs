@@ -16,12 +16,17 @@ namespace Player
         {
             BuildList.Register();
             Runtime.Start();
+            // A scene's first frame runs before the player sees it, so its Starts have run.
+            Runtime.Frame();
             string line;
             while (!Runtime.HasQuit && (line = Console.ReadLine()) != null)
             {
                 string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                int loads = Runtime.SceneLoads;
                 if (words.Length > 0)
                     Run(words[0], line.Trim().Substring(words[0].Length).Trim());
+                if (Runtime.SceneLoads != loads && !Runtime.HasQuit)
+                    Runtime.Frame();
             }
             PlayerPrefs.Save();
             return 0;

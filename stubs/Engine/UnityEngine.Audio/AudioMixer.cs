@@ -13,7 +13,5 @@ namespace UnityEngine.Audio
             Runtime.Report("mixer " + name + " " + Runtime.Number(value));
             return true;
         }
-
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public class Image : MonoBehaviour
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Button : MonoBehaviour

@@ -11,7 +11,6 @@ namespace UnityEngine
         bool active = true;
 
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
@@ -166,8 +165,6 @@ namespace UnityEngine
         internal bool startQueued;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Runtime.StopCoroutines(this);
     }
 
     public sealed class Coroutine

@@ -26,8 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => name;
 
         public static bool operator ==(Object a, Object b)
@@ -76,10 +74,6 @@ namespace UnityEngine
         {
             if (obj)
                 Runtime.QueueDestroy(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
     }
 

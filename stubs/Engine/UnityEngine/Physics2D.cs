@@ -63,11 +63,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-
-        public Transform transform => collider ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider;
     }
 
     /// <summary>
@@ -95,7 +90,7 @@ namespace UnityEngine
                     hits.Add(c);
             }
             return hits.OrderBy(c => c.transform.position.z).ThenByDescending(c => c.id)
-                .Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
+                .Select(c => new RaycastHit2D { collider = c }).ToArray();
         }
     }
 }

@@ -25,12 +25,10 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         /// <summary>
         /// The sprite takes its texture's name.
         /// </summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture ? texture.name : "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture ? texture.name : "" };
     }
 
     public class Renderer : Component
@@ -71,8 +69,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public float volume = 1;
-
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
 
         /// <summary>

@@ -20,6 +20,11 @@ namespace UnityEngine
 
         public static bool HasQuit { get; private set; }
 
+        /// <summary>
+        /// Scenes loaded so far.
+        /// </summary>
+        public static int SceneLoads { get; private set; }
+
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
@@ -139,6 +144,7 @@ namespace UnityEngine
             }
             foreach (var go in roots.ToList())
                 Activate(go);
+            SceneLoads++;
             Report("scene " + SceneManager.builds[index].name);
         }
 
@@ -300,8 +306,6 @@ namespace UnityEngine
                 coroutines.Add(co);
             return co;
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(c => c.owner == owner);
 
         /// <summary>
         /// Runs the coroutine to its next yield; false once it has ended.

@@ -129,7 +129,7 @@ namespace UnityEngine
 
         static GameObject CloneObject(GameObject source, Dictionary<Object, Object> map)
         {
-            var clone = new GameObject(source.name) { layer = source.layer, tag = source.tag };
+            var clone = new GameObject(source.name) { layer = source.layer };
             clone.SetActiveQuiet(source.activeSelf);
             map[source] = clone;
             map[source.transform] = clone.transform;

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => fixedStep;
         public static float time => (float)scaled;
         public static float realtimeSinceStartup => (float)real;
 
@@ -35,10 +34,6 @@ namespace UnityEngine
         Return = 13,
         Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
     }
 
     /// <summary>
@@ -49,7 +44,6 @@ namespace UnityEngine
     {
         static readonly HashSet<int> buttonsDown = new HashSet<int>();
         static readonly HashSet<int> buttonsUp = new HashSet<int>();
-        static readonly HashSet<int> buttonsHeld = new HashSet<int>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
@@ -57,20 +51,11 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
-        public static bool GetMouseButton(int button) => buttonsHeld.Contains(button);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
-        public static void PressMouseButton(int button)
-        {
-            buttonsDown.Add(button);
-            buttonsHeld.Add(button);
-        }
+        public static void PressMouseButton(int button) => buttonsDown.Add(button);
 
-        public static void ReleaseMouseButton(int button)
-        {
-            buttonsUp.Add(button);
-            buttonsHeld.Remove(button);
-        }
+        public static void ReleaseMouseButton(int button) => buttonsUp.Add(button);
 
         public static void PressKey(KeyCode key) => keysDown.Add(key);
 
@@ -85,7 +70,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
-            buttonsHeld.Clear();
             mousePosition = Vector3.zero;
         }
     }
@@ -100,8 +84,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public Vector3 localScale { get => scale; set => scale = value; }
 
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
-
         public Vector3 position
         {
             get => parentTransform is null ? localPos : parentTransform.TransformPoint(localPos);
