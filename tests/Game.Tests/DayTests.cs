@@ -126,7 +126,6 @@ namespace Quavelia.PostPoners.Tests
         public void TheLastDayShowsTheTotalsAndClearsTheSave()
         {
             Play.Day(4);
-            PlayerPrefs.SetInt("PostPoners.totalSuccess", 5);
             Play.Bell();
             Play.Wait(7);
             Play.Drag(new Vector2(0, -2), new Vector2(7.5f, -3));
