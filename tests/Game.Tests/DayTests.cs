@@ -201,8 +201,6 @@ namespace Quavelia.PostPoners.Tests
             Play.Click("Pause Main Menu");
             Play.Wait(0.1f);
             Assert.Equal("mixer MasterVolume -6.02", Play.Output.Last(line => line.StartsWith("mixer MasterVolume")));
-            PlayerPrefs.DeleteKey("Volume.Master");
-            PlayerPrefs.DeleteKey("Volume.SFX");
         }
 
         [Fact]

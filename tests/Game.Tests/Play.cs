@@ -35,7 +35,7 @@ namespace Quavelia.PostPoners.Tests
             Errors.GetStringBuilder().Clear();
             Console.SetError(Errors);
             Runtime.Output = Output.Add;
-            State.ClearSave();
+            ClearPrefs();
             if (day > 0)
             {
                 PlayerPrefs.SetInt("PostPoners.daysCompleted", day);
@@ -55,6 +55,16 @@ namespace Quavelia.PostPoners.Tests
             Click("Close Tutorial");
             // The register's flippers show their first digits.
             Wait(0.5f);
+        }
+
+        /// <summary>
+        /// No save and no volumes set.
+        /// </summary>
+        public static void ClearPrefs()
+        {
+            State.ClearSave();
+            foreach (string key in new[] { "Volume.Master", "Volume.Music", "Volume.SFX" })
+                PlayerPrefs.DeleteKey(key);
         }
 
         /// <summary>

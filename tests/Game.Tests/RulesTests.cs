@@ -12,8 +12,8 @@ namespace Quavelia.PostPoners.Tests
         [Fact]
         public void SaveLoadAndClearGoThroughPlayerPrefs()
         {
+            Play.ClearPrefs();
             var state = ScriptableObject.CreateInstance<GameState>();
-            state.ClearSave();
             Assert.False(state.IsSaveAvailable());
             state.TryLoadSave();
             Assert.Equal((1, 0, 0, 0, 1f), (state.day, state.unhelpedPonyCount, state.totalSuccess, state.totalFailed, state.masterVolume));
