@@ -210,6 +210,19 @@ namespace Quavelia.PostPoners.Tests
             Assert.Equal(0, register.CurrentValue);
         }
 
+        /// <summary>
+        /// Counts the register up with plus, then presses ask.
+        /// </summary>
+        static void Ask(int amount)
+        {
+            for (int press = 0; press < amount; press++)
+            {
+                Play.Press(-4, -3.2f);
+                Play.Wait(0.4f);
+            }
+            Play.Press(-3.3f, -3.2f);
+        }
+
         static List<GameObject> Bits() => Runtime.Roots.Where(go => go.name == "Bit(Clone)").ToList();
 
         [Fact]
@@ -217,12 +230,7 @@ namespace Quavelia.PostPoners.Tests
         {
             Play.Customer(4, new Letter { Dest = State.destinations[0] });
             var register = Play.Find("Register Body").GetComponent<CashRegister>();
-            for (int press = 0; press < 3; press++)
-            {
-                Play.Press(-4, -3.2f);
-                Play.Wait(0.4f);
-            }
-            Play.Press(-3.3f, -3.2f);
+            Ask(3);
             Play.Wait(2.5f);
             Assert.Equal(new[] { "That'll be 3 bits, please.", "Here you go! 3 bits" }, Play.Chat().TakeLast(2));
             Assert.Equal(3, State.askedMoneyAmount);
@@ -238,12 +246,7 @@ namespace Quavelia.PostPoners.Tests
             Assert.Equal(2, State.askedMoneyAmount);
 
             // The letter needs one stamp, so more than 5 bits is too much.
-            for (int press = 0; press < 6; press++)
-            {
-                Play.Press(-4, -3.2f);
-                Play.Wait(0.4f);
-            }
-            Play.Press(-3.3f, -3.2f);
+            Ask(6);
             Play.Wait(2);
             Assert.Equal(new[] { "That'll be 6 bits, please.", "That seems like way too much!" }, Play.Chat().TakeLast(2));
             Assert.Equal(2, State.askedMoneyAmount);

@@ -102,8 +102,6 @@ namespace DG.Tweening
             }
             switch (ease)
             {
-                case Ease.Linear:
-                    return t;
                 case Ease.OutCubic:
                     return 1f - (1f - t) * (1f - t) * (1f - t);
                 case Ease.OutCirc:

@@ -6,7 +6,6 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name;
         public int buildIndex;
     }
 
@@ -24,7 +23,7 @@ namespace UnityEngine.SceneManagement
             builds.AddRange(scenes);
         }
 
-        public static Scene GetActiveScene() => new Scene { name = active >= 0 ? builds[active].name : "", buildIndex = active };
+        public static Scene GetActiveScene() => new Scene { buildIndex = active };
 
         /// <summary>
         /// Takes effect at the end of the frame.

@@ -12,10 +12,6 @@ namespace UnityEngine
 
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -26,8 +22,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-
-        public GameObject gameObject => this;
 
         public bool activeSelf => active;
 
@@ -127,8 +121,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 

@@ -57,9 +57,7 @@ namespace UnityEngine
         {
             if (original is null || original.destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original is GameObject g ? g : (original as Component)?.gameObject;
-            if (source is null)
-                return (T)Serializer.CloneAsset(original);
+            GameObject source = original is GameObject g ? g : ((Component)(Object)original).gameObject;
             GameObject clone = Serializer.CloneTree(source, parent, worldPositionStays);
             if (original is GameObject)
                 return (T)(Object)clone;

@@ -301,7 +301,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine, startFrame = frame };
+            var co = new Coroutine { owner = owner, routine = routine };
             if (Resume(co))
                 coroutines.Add(co);
             return co;

@@ -84,14 +84,6 @@ namespace UnityEngine
             }
         }
 
-        internal static Object CloneAsset(Object original)
-        {
-            var clone = (Object)NewInstance(original.GetType());
-            CopyFields(original, clone, new Dictionary<Object, Object>());
-            clone.name = original.name + "(Clone)";
-            return clone;
-        }
-
         /// <summary>
         /// Clones a GameObject tree: a new component for each, with its serialized fields copied
         /// and references into the tree pointed at their clones.

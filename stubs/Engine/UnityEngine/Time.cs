@@ -28,12 +28,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
     }
 
     /// <summary>
