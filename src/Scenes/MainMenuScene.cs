@@ -17,7 +17,6 @@ namespace Quavelia.PostPoners.Scenes
             CameraAndEventSystem();
             MakeAudioManager();
             Transform canvas = Child("Canvas").transform;
-            UiText("Title", canvas, "Post Poners");
             var menu = Child("Menu", canvas).AddComponent<MainMenuUI>();
             menu.state = GameAssets.State;
             UiButton("New Game", menu.transform, menu.NewGame);
