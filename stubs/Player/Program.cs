@@ -109,7 +109,7 @@ namespace Player
             if (!t.gameObject.activeInHierarchy)
                 return;
             var line = new StringBuilder(new string(' ', depth * 2));
-            line.Append(t.name).Append(" (").Append(Format(t.position.x)).Append(", ").Append(Format(t.position.y)).Append(')');
+            line.Append(t.name).Append(" (").Append(Runtime.Number(t.position.x)).Append(", ").Append(Runtime.Number(t.position.y)).Append(')');
             var sprite = t.GetComponent<SpriteRenderer>();
             var image = t.GetComponent<Image>();
             if (sprite != null && sprite.sprite)
@@ -123,7 +123,5 @@ namespace Player
             for (int i = 0; i < t.childCount; i++)
                 Print(t.GetChild(i), depth + 1);
         }
-
-        static string Format(float value) => (Math.Round(value, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
     }
 }

@@ -42,7 +42,10 @@ namespace UnityEngine
 
         internal static void Report(string line) => Output?.Invoke(line);
 
-        internal static string Number(float value) => (Math.Round(value, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
+        /// <summary>
+        /// A number as the Player prints it: at most two decimals, invariant culture.
+        /// </summary>
+        public static string Number(float value) => (Math.Round(value, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
 
         internal static void Suspend(bool on) => suspended += on ? 1 : -1;
 
