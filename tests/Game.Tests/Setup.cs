@@ -16,7 +16,7 @@ namespace Quavelia.PostPoners.Tests
         [ModuleInitializer]
         internal static void Init()
         {
-            string path = Path.Combine(Path.GetTempPath(), "postponers-tests-" + Environment.ProcessId + ".txt");
+            string path = Path.Combine(Path.GetTempPath(), "desk-game-tests-" + Environment.ProcessId + ".txt");
             File.Delete(path);
             Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", path);
         }
