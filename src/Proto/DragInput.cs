@@ -89,6 +89,7 @@ namespace Quavelia.PostPoners.Proto
                 // Listeners run while Dragging is still true.
                 onDragDone.Invoke();
                 dragging = false;
+                clickWhileDrag = false;
             }
         }
     }

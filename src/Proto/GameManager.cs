@@ -357,6 +357,8 @@ namespace Quavelia.PostPoners.Proto
             state.inConversation = true;
             // Must be set before ValidateMail, which takes its refusal branch from this flag.
             mail.refused = true;
+            // As in SendMail, the piece cannot be dropped again and scored twice while it waits.
+            mail.GetComponent<DragInput>().enabled = false;
             bool correct = ValidateMail(mail);
             SpawnMailValidFeedback(correct, mail);
             SetPoniesHelped(correct);

@@ -18,9 +18,10 @@ namespace Quavelia.PostPoners.Proto
         void Start()
         {
             // The placed position is the shown one; closing at start makes every panel begin
-            // hidden at hiddenPos.
+            // hidden at hiddenPos, so it is marked open first, whatever open was set to.
             showPos = transform.localPosition;
             closeButton.onClick.AddListener(CloseWindow);
+            open = true;
             CloseWindow();
         }
 

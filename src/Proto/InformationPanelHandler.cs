@@ -22,8 +22,9 @@ namespace Quavelia.PostPoners.Proto
 
         public void Close(InformationPanel panel)
         {
-            // Clears whatever is open, whichever panel is passed.
-            open = null;
+            // Only the open panel is forgotten; closing another one keeps it.
+            if (open == panel)
+                open = null;
         }
     }
 }

@@ -49,9 +49,10 @@ namespace Quavelia.PostPoners.Proto
         /// </summary>
         public DayOfWeek weekDay => (DayOfWeek) (((int) Schedule.startDay + day - 1) % 7);
         /// <summary>
-        /// day % 7 of 0, 1 or 2 uses the 11-15 span, 4 hours; any other day uses 10-16, 6 hours.
+        /// day % 7 of 1 or 2 (Saturday and Sunday) uses the 11-15 span, 4 hours; any other day
+        /// uses 10-16, 6 hours.
         /// </summary>
-        public int DayLength => day % 7 > 2 ? Schedule.weekEnd - Schedule.weekStart : Schedule.weekendEnd - Schedule.weekendStart;
+        public int DayLength => day % 7 == 0 || day % 7 > 2 ? Schedule.weekEnd - Schedule.weekStart : Schedule.weekendEnd - Schedule.weekendStart;
         /// <summary>
         /// Realtime seconds per day, e.g. 6 hours × hourLength 30 gives 180.
         /// </summary>

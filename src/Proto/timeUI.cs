@@ -21,8 +21,8 @@ namespace Quavelia.PostPoners.Proto
         // Start is called before the first frame update
         void Start()
         {
-            // day % 7 of 0, 1 or 2 uses the weekend start, e.g. days 7, 8 and 9.
-            startHour = state.day % 7 <= 2 ? Schedule.weekendStart : Schedule.weekStart;
+            // day % 7 of 1 or 2 uses the weekend start, e.g. days 8 and 9.
+            startHour = state.day % 7 != 0 && state.day % 7 <= 2 ? Schedule.weekendStart : Schedule.weekStart;
             var closingHour = state.DayLength + startHour;
             // A 12-hour dial turns 30 degrees per hour clockwise (negative z); hour 17 gives -510,
             // the same as 5 o'clock.

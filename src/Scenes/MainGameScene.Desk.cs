@@ -171,7 +171,7 @@ namespace Quavelia.PostPoners.Scenes
             spawner.giveBackArea = Box(Child("Give Back Area", st, 0, 2.5f, 4), 4, 4);
             spawner.cashRegisterArea = registerArea;
             spawner.startPosition = Child("Bits Start", st, 0, 1.5f).transform;
-            // Bits land within 1.25 of this spot, clear of the mail, the scale and the areas.
+            // Bits land around this spot, clear of the send, refuse and give-back areas.
             spawner.deskPosition = Child("Bits Desk Spot", st, 2.7f, -2.1f).transform;
             spawner.coinDepositPosition = coinSlot;
             spawner.audioSource = spawnerObject.AddComponent<AudioSource>();

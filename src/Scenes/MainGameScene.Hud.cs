@@ -232,7 +232,6 @@ namespace Quavelia.PostPoners.Scenes
             window.handler = handler;
             window.panel = Child(name, window.transform);
             window.closeButton = UiButton("Close " + name, window.panel.transform);
-            window.open = true;
             return window;
         }
     }

@@ -38,7 +38,7 @@ namespace Quavelia.PostPoners.Tools
         /// <summary>
         /// Gets the total size of the dimensions
         /// </summary>
-        public Vector2 RealSize { get => dimensions * minDistance; }
+        public Vector2 RealSize { get => dimensions; }
         /// <summary>
         /// Gets the middle of position of the calculation bounds
         /// </summary>
@@ -59,7 +59,7 @@ namespace Quavelia.PostPoners.Tools
             ResetData();
 
             // Insert the first val in the center
-            InsertInGrid(new Vector2(dimensions.x / 2 * minDistance, dimensions.y / 2 * minDistance));
+            InsertInGrid(new Vector2(dimensions.x / 2, dimensions.y / 2));
 
             // Sets the seed if it is not 0
             if (seed != 0)

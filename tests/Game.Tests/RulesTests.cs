@@ -49,6 +49,8 @@ namespace Quavelia.PostPoners.Tests
             Assert.Equal((DayOfWeek.Saturday, 4, 240f), (state.weekDay, state.DayLength, state.DayRealtimeSec));
             state.day = 3;
             Assert.Equal((DayOfWeek.Monday, 6), (state.weekDay, state.DayLength));
+            state.day = 7;
+            Assert.Equal((DayOfWeek.Friday, 6), (state.weekDay, state.DayLength));
             state.day = 8;
             Assert.Equal((DayOfWeek.Saturday, 4), (state.weekDay, state.DayLength));
         }
@@ -76,6 +78,10 @@ namespace Quavelia.PostPoners.Tests
                 for (int j = 0; j < i; j++)
                     Assert.True(Vector3.Distance(points[i], points[j]) > 0.25f);
             }
+
+            // Cells wider than a unit still start from the middle of the region.
+            sampling.minDistance = 2;
+            Assert.Equal(new Vector2(5, 5), sampling.SampleRegion().FirstOrDefault());
         }
 
         [Fact]
