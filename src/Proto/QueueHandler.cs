@@ -23,8 +23,7 @@ namespace Quavelia.PostPoners.Proto
         {
             state.ponies = new List<PonyData>();
             // state.day is 1-based, so day 1 reads poniesPerDay[0].
-            var currentDay = state.day - 1;
-            var ponyCount = state.poniesPerDay[currentDay] + state.unhelpedPonyCount;
+            var ponyCount = state.poniesPerDay[state.day - 1] + state.unhelpedPonyCount;
             for (int i = 0; i < ponyCount; i++)
             {
                 // With packages off the value stays 1, above any spawn chance below 1, so every
@@ -36,7 +35,7 @@ namespace Quavelia.PostPoners.Proto
                     randomModifier = UnityEngine.Random.value;
                 }
                 MailData mailData = randomModifier > packageSpawnChance ?
-                    (MailData)new Letter()
+                    new Letter()
                     {
                         Dest = state.destinations[UnityEngine.Random.Range(0, state.destinations.Count)]
                     } : new Package()
