@@ -9,12 +9,12 @@ namespace Quavelia.PostPoners.Tools
             where T : Component
         {
             // A zero direction makes this a point test at the given position.
-            var ray = Physics2D.Raycast(position, Vector2.zero);
-            if (ray.collider)
+            var hit = Physics2D.Raycast(position, Vector2.zero);
+            if (hit.collider)
             {
                 // Only the first hit is checked; if it lacks T, null is returned even when a
                 // collider under it has T.
-                return ray.collider.GetComponent<T>();
+                return hit.collider.GetComponent<T>();
             }
             return null;
         }
@@ -23,8 +23,8 @@ namespace Quavelia.PostPoners.Tools
             where T : Component
         {
             // Returns T from the first hit, in hit order, that has one.
-            var ray = Physics2D.RaycastAll(position, Vector2.zero);
-            foreach (var hit in ray)
+            var hits = Physics2D.RaycastAll(position, Vector2.zero);
+            foreach (var hit in hits)
             {
                 T returnComponent = hit.collider.GetComponent<T>();
                 if (returnComponent)
