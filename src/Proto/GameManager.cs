@@ -212,13 +212,13 @@ namespace Quavelia.PostPoners.Proto
                 // the tween runs on scaled time, so pausing delays it.
                 case 500:
                     Sequence sequence = DOTween.Sequence();
-                    sequence.AppendCallback((() => dialogue.AddConversation(false, "[Narrator] okay, you leave me with no choice.", DialogueData.Mood.Sad)));
+                    sequence.AppendCallback(() => dialogue.AddConversation(false, "[Narrator] okay, you leave me with no choice.", DialogueData.Mood.Sad));
                     sequence.AppendInterval(2f);
-                    sequence.AppendCallback((() => dialogue.AddConversation(false, "[Narrator] No more mares for you!", DialogueData.Mood.Sad)));
+                    sequence.AppendCallback(() => dialogue.AddConversation(false, "[Narrator] No more mares for you!", DialogueData.Mood.Sad));
                     sequence.AppendInterval(2f);
-                    sequence.AppendCallback((() => dialogue.AddConversation(false, "[Narrator] Say goodbye!", DialogueData.Mood.Sad)));
+                    sequence.AppendCallback(() => dialogue.AddConversation(false, "[Narrator] Say goodbye!", DialogueData.Mood.Sad));
                     sequence.AppendInterval(1.5f);
-                    sequence.AppendCallback((() => Application.Quit()));
+                    sequence.AppendCallback(() => Application.Quit());
                     break;
             }
         }
